@@ -137,10 +137,11 @@ public class DataTableExtensionsTests
     public void LoadSequenceWithoutAnOptionAddsUnchangedRowsAndMissingColumns()
     {
         DataTable table = NewTable();
+        table.Columns["Name"].DefaultValue = "nameless";
         table.Columns.Add("Kind", typeof(string)).DefaultValue = "plain";
-        table.LoadSequence(new[] { new { Name = "a", Score = 3 } });
+        table.LoadSequence(new[] { new { Name = (string)null, Score = 3 } });
         DataRow row = table.Rows.Cast<DataRow>().Single();
-        Assert.Equal(new object[] { DBNull.Value, "a", "plain", 3 }, row.ItemArray);
+        Assert.Equal(new object[] { DBNull.Value, DBNull.Value, "plain", 3 }, row.ItemArray);
         Assert.Equal(DataRowState.Unchanged, row.RowState);
     }
 
