@@ -23,7 +23,7 @@ namespace System.Data
         public DataTable Shred(IEnumerable<T> source, DataTable table, LoadOption? options)
         {
             if (table == null)
-                table = new DataTable(typeof(T).Name);
+                table = new DataTable();
 
             // A DataRow brings its values in the order of its own schema, which the table holds.
             bool isRow = typeof(DataRow).IsAssignableFrom(typeof(T));
