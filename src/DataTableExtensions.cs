@@ -32,7 +32,7 @@ namespace System.Data
 
         /// <summary>
         /// Performs a set operation that excludes duplicate DataRow objects. This method returns the set of
-        /// unique DataRow objects from a sequence of FrameworkAssemblies.System.Data.DataRow objects.
+        /// unique DataRow objects from a sequence of System.Data.DataRow objects.
         /// </summary>
         /// <param name="source">
         /// The sequence of DataRow objects for which to return the set of unique DataRow objects.
@@ -57,7 +57,7 @@ namespace System.Data
         /// <see cref="System.Collections.Generic.IEnumerable&lt;DataRow&gt;" />
         /// </param>
         /// <returns>A sequence of DataRow objects that contains the set of unique DataRow objects that are contained in either of
-        /// the FrameworkAssemblies.System.Data.DataRow sequences.</returns>
+        /// the System.Data.DataRow sequences.</returns>
         public static IEnumerable<DataRow> UnionRows(this IEnumerable<DataRow> first, IEnumerable<DataRow> second)
         {
             // The result holds the first sequence's unique rows in order, then the rows of the
@@ -75,7 +75,7 @@ namespace System.Data
         /// <see cref="System.Collections.Generic.IEnumerable&lt;DataRow&gt;" />
         /// </param>
         /// <returns>A sequence of DataRow objects that contains the set of unique DataRow objects that are contained in both of
-        /// the FrameworkAssemblies.System.Data.DataRow sequences.</returns>
+        /// the System.Data.DataRow sequences.</returns>
         public static IEnumerable<DataRow> IntersectRows(this IEnumerable<DataRow> first, IEnumerable<DataRow> second)
         {
             // Both sequences are read fully before the first result appears. Result order follows
@@ -93,7 +93,7 @@ namespace System.Data
         /// <see cref="System.Collections.Generic.IEnumerable&lt;TSource&gt;" />
         /// </param>
         /// <returns>A sequence of DataRow objects that contains the set of unique DataRow objects that are contained in one
-        /// FrameworkAssemblies.System.Data.DataRow sequences but not a second sequence.</returns>
+        /// System.Data.DataRow sequences but not a second sequence.</returns>
         public static IEnumerable<DataRow> ExceptRows(this IEnumerable<DataRow> first, IEnumerable<DataRow> second)
         {
             // Both sequences are read fully before any result appears. Duplicates inside the first
@@ -117,12 +117,12 @@ namespace System.Data
         }
 
         /// <summary>
-        /// Copies FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt; to a new FrameworkAssemblies.System.Data.DataTable
+        /// Copies System.Collections.Generic.IEnumerable&lt;T&gt; to a new System.Data.DataTable
         /// instance.
         /// </summary>
         /// <typeparam name="T">The type of the elements of source.</typeparam>
-        /// <param name="source">The object to copy to a FrameworkAssemblies.System.Data.DataTable object.</param>
-        /// <returns>A FrameworkAssemblies.System.Data.DataTable created from the input FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt;.</returns>
+        /// <param name="source">The object to copy to a System.Data.DataTable object.</param>
+        /// <returns>A System.Data.DataTable created from the input System.Collections.Generic.IEnumerable&lt;T&gt;.</returns>
         /// <exception cref="NotSupportedException">This is thrown if the type, T, is DataRow or a subclass of DataRow.</exception>
         public static DataTable ToDataTable<T>(this IEnumerable<T> source)
         {
@@ -141,18 +141,18 @@ namespace System.Data
         }
 
         /// <summary>
-        /// Copies FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt; to a FrameworkAssemblies.System.Data.DataTable instance, using the
-        /// specified FrameworkAssemblies.System.Data.LoadOption for setting DataRowState. This method can be used for DataTable
-        /// construction based on any input FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt;.
+        /// Copies System.Collections.Generic.IEnumerable&lt;T&gt; to a System.Data.DataTable instance, using the
+        /// specified System.Data.LoadOption for setting DataRowState. This method can be used for DataTable
+        /// construction based on any input System.Collections.Generic.IEnumerable&lt;T&gt;.
         /// </summary>
         /// <typeparam name="T">The type of the elements of source.</typeparam>
         /// <param name="table">
-        /// The FrameworkAssemblies.System.Data.DataTable to which to copy the input FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt;.
+        /// The System.Data.DataTable to which to copy the input System.Collections.Generic.IEnumerable&lt;T&gt;.
         /// </param>
-        /// <param name="source">The object to copy to a FrameworkAssemblies.System.Data.DataTable instance.</param>
+        /// <param name="source">The object to copy to a System.Data.DataTable instance.</param>
         /// <param name="option">
-        /// A FrameworkAssemblies.System.Data.LoadOption value, for setting FrameworkAssemblies.System.Data.DataRowState
-        /// on FrameworkAssemblies.System.Data.DataRow objects.
+        /// A System.Data.LoadOption value, for setting System.Data.DataRowState
+        /// on System.Data.DataRow objects.
         /// </param>
         public static void LoadSequence<T>(this DataTable table, IEnumerable<T> source, LoadOption option)
         {
@@ -161,13 +161,13 @@ namespace System.Data
             new ObjectShredder<T>().Shred(source, table, option);
         }
         /// <summary>
-        /// Copies FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt; to a FrameworkAssemblies.System.Data.DataTable instance, using the
-        /// specified FrameworkAssemblies.System.Data.LoadOption for setting DataRowState. This method can be used for DataTable
-        /// construction based on any input FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt;.
+        /// Copies System.Collections.Generic.IEnumerable&lt;T&gt; to a System.Data.DataTable instance, using the
+        /// specified System.Data.LoadOption for setting DataRowState. This method can be used for DataTable
+        /// construction based on any input System.Collections.Generic.IEnumerable&lt;T&gt;.
         /// </summary>
         /// <typeparam name="T">The type of the elements of source.</typeparam>
-        /// <param name="table">The FrameworkAssemblies.System.Data.DataTable to which to copy the input FrameworkAssemblies.System.Collections.Generic.IEnumerable&lt;T&gt;.</param>
-        /// <param name="source">The object to copy to a FrameworkAssemblies.System.Data.DataTable instance.</param>
+        /// <param name="table">The System.Data.DataTable to which to copy the input System.Collections.Generic.IEnumerable&lt;T&gt;.</param>
+        /// <param name="source">The object to copy to a System.Data.DataTable instance.</param>
         public static void LoadSequence<T>(this DataTable table, IEnumerable<T> source)
         {
             // This behaves like the overload above, with null passed in place of a load option.

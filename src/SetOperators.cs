@@ -16,11 +16,11 @@ namespace System.Data
         /// set operations. Schema check verifies that the schemas of input sequences are compatible --
         /// by default, the sequences are compatible if they are all typed based on the same schema.
         /// </summary>
-        /// <typeparam name="T">FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.DataRow.</typeparam>
+        /// <typeparam name="T">System.Data.DataRow or a subclass of System.Data.DataRow.</typeparam>
         /// <param name="source">A sequence of generic objects to remove duplicate elements from.</param>
         /// <returns>A sequence of generic objects that are the set of unique elements of the source sequence.</returns>
         internal static IEnumerable<T> DistinctRows<T>(IEnumerable<T> source)
-              where T : DataRow         // T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow
+              where T : DataRow         // T is of type System.Data.DataRow or a subclass of System.Data.DataRow
         {
             // A new checker is created on each call, so schema compatibility is enforced only
             // within one call.
@@ -52,12 +52,12 @@ namespace System.Data
         /// elements of the first sequence followed by the elements of the second sequence that have not
         /// been returned yet. This Union implementation is based on a dictionary used as a hash table.
         /// </summary>
-        /// <typeparam name="T">FrameworkAssemblies.System.Data.DataRow or a subclass of DataRow.</typeparam>
+        /// <typeparam name="T">System.Data.DataRow or a subclass of DataRow.</typeparam>
         /// <param name="first">A sequence of generic objects.</param>
         /// <param name="second">A sequence of generic objects.</param>
         /// <returns>A sequence of generic objects.</returns>
         public static IEnumerable<T> UnionRows<T>(IEnumerable<T> first, IEnumerable<T> second)
-            where T : DataRow         // T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow
+            where T : DataRow         // T is of type System.Data.DataRow or a subclass of System.Data.DataRow
         {
             Dictionary<DataRow, Object> rows = new Dictionary<DataRow, Object>(_comparer);  // use a dictionary as a hash table
             // One checker spans both sequences, so rows of the second must match the schema
@@ -90,12 +90,12 @@ namespace System.Data
         /// the set of unique elements that are both in first and second sequences. This Intersect
         /// implementation is based on a dictionary used as a hash table.
         /// </summary>
-        /// <typeparam name="T">FrameworkAssemblies.System.Data.DataRow or a subclass of DataRow.</typeparam>
+        /// <typeparam name="T">System.Data.DataRow or a subclass of DataRow.</typeparam>
         /// <param name="first">A sequence of generic objects.</param>
         /// <param name="second">A sequence of generic objects.</param>
         /// <returns>A sequence of generic objects.</returns>
         public static IEnumerable<T> IntersectRows<T>(this IEnumerable<T> first, IEnumerable<T> second)
-            where T : DataRow         // T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow
+            where T : DataRow         // T is of type System.Data.DataRow or a subclass of System.Data.DataRow
         {
             Dictionary<DataRow, Object> rows = new Dictionary<DataRow, Object>(_comparer);  // use a dictionary as a hash table
             SchemaCompatibilityChecker schemaChecker = new SchemaCompatibilityChecker();    // checker not specific to type -- object that helps determine whether the DataRows are from compatible schemas
@@ -133,12 +133,12 @@ namespace System.Data
         /// A set operation that performs a set difference between two sequences. This operation returns
         /// the set of unique elements that are in the first sequence but not the second sequence.
         /// </summary>
-        /// <typeparam name="T">FrameworkAssemblies.System.Data.DataRow or a subclass of DataRow.</typeparam>
+        /// <typeparam name="T">System.Data.DataRow or a subclass of DataRow.</typeparam>
         /// <param name="first">A sequence of generic objects.</param>
         /// <param name="second">A sequence of generic objects.</param>
         /// <returns>A sequence of generic objects.</returns>
         public static IEnumerable<T> ExceptRows<T>(this IEnumerable<T> first, IEnumerable<T> second) 
-            where T : DataRow         // T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow
+            where T : DataRow         // T is of type System.Data.DataRow or a subclass of System.Data.DataRow
         {
             Dictionary<DataRow, Object> rows = new Dictionary<DataRow, Object>(_comparer);  // use a dictionary as a hash table
             SchemaCompatibilityChecker schemaChecker = new SchemaCompatibilityChecker();    // checker not specific to type -- object that helps determine whether the DataRows are from compatible schemas
@@ -168,13 +168,13 @@ namespace System.Data
         /// <summary>
         /// Compares elements of two sequences of type, T, to determine equivalence.
         /// </summary>
-        /// <typeparam name="T">Type of sequence, note that (T: DataRow) requires type constraint that T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow.</typeparam>
+        /// <typeparam name="T">Type of sequence, note that (T: DataRow) requires type constraint that T is of type System.Data.DataRow or a subclass of System.Data.DataRow.</typeparam>
         /// <param name="first">IEnumerable sequence to check equality.</param>
         /// <param name="second">IEnumerable sequence to check equality.</param>
         /// <returns>True if two source sequences are of equal length and their corresponding elements are equal
         /// according to the default equality comparer for their type; otherwise, false.</returns>
         public static Boolean EqualAllRows<T>(this IEnumerable<T> first, IEnumerable<T> second) 
-            where T : DataRow         // T is of type FrameworkAssemblies.System.Data.DataRow or a subclass of FrameworkAssemblies.System.Data.Datarow
+            where T : DataRow         // T is of type System.Data.DataRow or a subclass of System.Data.DataRow
         {
             // Schemas are checked only for pairs actually reached. Rows after the first mismatch
             // are never validated.
