@@ -29,9 +29,8 @@ namespace System.Data
             var rows = new Dictionary<DataRow, object>(_comparer);               // use a dictionary as a hash table
             // Enumerating 'source' will immediately return the first DataRow; thus, the first DataRow serves as schema anchor while the rest of the DataRows
             // and other rows are checked against the schema
-            foreach (T t in source)
+            foreach (T row in source)
             {
-                DataRow row = t;
                 // The check runs before the duplicate test, so every row is validated, including
                 // duplicates that are then dropped.
                 schemaChecker.VerifySchemasCompatibility(row.Table);
@@ -39,7 +38,7 @@ namespace System.Data
                 if (rows.ContainsKey(row))
                     continue;
                 rows.Add(row, null);
-                yield return (T)row;
+                yield return row;
             }
         }
 
@@ -63,25 +62,23 @@ namespace System.Data
             // One checker spans both sequences, so rows of the second must match the schema
             // anchored by the first row seen.
             SchemaCompatibilityChecker schemaChecker = new SchemaCompatibilityChecker();    // checker not specific to type -- object that helps determine whether the DataRows are from compatible schemas
-            foreach (T t in first)
+            foreach (T row in first)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);    // check whether the DataRows are from the same schema
                 if (rows.ContainsKey(row))
                     continue;
                 rows.Add(row, null);
-                yield return (T)row;
+                yield return row;
             }
             // Rows already yielded from the first sequence are skipped here, because the
             // dictionary carries over.
-            foreach (T t in second)
+            foreach (T row in second)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 if (rows.ContainsKey(row))
                     continue;
                 rows.Add(row, null);
-                yield return (T)row;
+                yield return row;
             }
         }
         
@@ -99,17 +96,15 @@ namespace System.Data
         {
             Dictionary<DataRow, Object> rows = new Dictionary<DataRow, Object>(_comparer);  // use a dictionary as a hash table
             SchemaCompatibilityChecker schemaChecker = new SchemaCompatibilityChecker();    // checker not specific to type -- object that helps determine whether the DataRows are from compatible schemas
-            foreach (T t in first)
+            foreach (T row in first)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 // The indexer is used rather than Add, because Add would throw on a row equal to
                 // one already stored. The key keeps its first instance.
                 rows[row] = null;           // marks each element
             }
-            foreach (T t in second)
+            foreach (T row in second)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 // The dictionary itself marks a match. No caller can pass it in, so it cannot be
                 // confused with the null set at 506. Rows found only in the second sequence are
@@ -144,17 +139,15 @@ namespace System.Data
             SchemaCompatibilityChecker schemaChecker = new SchemaCompatibilityChecker();    // checker not specific to type -- object that helps determine whether the DataRows are from compatible schemas
             // Since this computes a set difference, we add the elements in the first sequence; this adds unique elements to our set
             // Then, we remove any element in the second sequence that has a match
-            foreach (T t in first)
+            foreach (T row in first)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 // The indexer collapses rows equal to one already stored, keeping the first
                 // instance as the key.
                 rows[row] = null;
             }
-            foreach (T t in second)
+            foreach (T row in second)
             {
-                DataRow row = t;
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 // Remove returns false for a row that is not present; it does not throw.
                 rows.Remove(row);           // remove any matches
