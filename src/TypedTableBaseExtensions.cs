@@ -650,22 +650,22 @@ namespace System.Data
         /// </summary>
         public static DataRow Last<T>
             (this TypedTableBase<T> table) where T : DataRow {
-            return (DataRow)Sequence.Last((IEnumerable<T>)table);
+            return Sequence.Last((IEnumerable<T>)table);
         }
 
         public static DataRow Last<T>
             (this TypedTableBase<T> table, Func<T, bool> predicate) where T : DataRow {
-            return (DataRow)Sequence.Last((IEnumerable<T>)table, predicate);
+            return Sequence.Last((IEnumerable<T>)table, predicate);
         }
 
         public static DataRow LastOrDefault<T>
             (this TypedTableBase<T> table) where T : DataRow {
-            return (DataRow)Sequence.LastOrDefault((IEnumerable<T>)table);
+            return Sequence.LastOrDefault((IEnumerable<T>)table);
         }
 
         public static DataRow LastOrDefault<T>
             (this TypedTableBase<T> table, Func<T, bool> predicate) where T : DataRow {
-            return (DataRow)Sequence.LastOrDefault((IEnumerable<T>)table, predicate);
+            return Sequence.LastOrDefault((IEnumerable<T>)table, predicate);
         }
 
         #endregion
