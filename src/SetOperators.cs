@@ -107,8 +107,8 @@ namespace System.Data
             {
                 schemaChecker.VerifySchemasCompatibility(row.Table);
                 // The dictionary itself marks a match. No caller can pass it in, so it cannot be
-                // confused with the null set at 506. Rows found only in the second sequence are
-                // never added.
+                // confused with the null set in the first loop. Rows found only in the second
+                // sequence are never added.
                 if (rows.ContainsKey(row)) rows[row] = rows;       // if the DataRow object also exists in the first set, then we store the set that contains
                                                                     // the current match
             }
